@@ -7,10 +7,7 @@ namespace Alsanex
 
         SerialPort scom = new SerialPort();
 
-        /// <summary>
-        /// BaudRate is fixed at 115200 by PortOpen and does not read this field.
-        /// </summary>
-        public int baudrate;
+        public int baudrate = 115200;
 
         public string[] FindPort()
         {
@@ -27,7 +24,7 @@ namespace Alsanex
             {
                 scom.PortName = comname;
                 scom.PortName = comname;
-                scom.BaudRate = 115200;
+                scom.BaudRate = baudrate;
                 scom.Parity = Parity.None;
                 scom.ReadTimeout = RdTime;
                 scom.WriteTimeout = WrTime;

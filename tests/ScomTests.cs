@@ -45,6 +45,9 @@ public class ScomTests : IDisposable
     public void PortOpenAndClose()
     {
         Assert.False(scom.PortOpen(dir + "/none", 500, 500));
+        scom.baudrate = 0;
+        Assert.False(Open());
+        scom.baudrate = 9600;
         Assert.True(Open());
         Assert.False(Open());
         Assert.True(scom.PortClose());
