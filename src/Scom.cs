@@ -23,7 +23,6 @@ namespace Alsanex
             try
             {
                 scom.PortName = comname;
-                scom.PortName = comname;
                 scom.BaudRate = baudrate;
                 scom.Parity = Parity.None;
                 scom.ReadTimeout = RdTime;
