@@ -62,8 +62,6 @@ namespace Alsanex
                 scom.WriteLine(cmd);
             }
             catch{ }
-
-            return;
         }
 
         /// <summary>
